@@ -133,6 +133,9 @@ public class Android_Call_Unity : MonoBehaviour {
 			case CALLBACKTYPE_CreatRoleSuccess:
 				CreatRoleSuccess(code, json);
 				break;
+			case CALLBACKTYPE_SetGameDataInfo:
+				SetGameDataInfo(code, json);
+				break;
 			case CALLBACKTYPE_OnShow:
 				OnShow(code, json);
 				break;
@@ -413,7 +416,7 @@ public class Android_Call_Unity : MonoBehaviour {
 
         if (SDKManager.Instance)
 		{
-            SDKManager.Instance.OnPayFailed(tmpZXPayResult);
+            SDKManager.Instance.OnPayCancel(cpOrderID, orderID, extraParam);
 		}
 		result = "取消购买\n";
 		result = FormatResultStr(result, new string[]{"cpOrderID", "orderID", "extraParam"}, new string[]{cpOrderID, orderID, extraParam});

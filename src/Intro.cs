@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using GameSparks.Core;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;

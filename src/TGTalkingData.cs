@@ -17,7 +17,7 @@ public class TGTalkingData : MonoBehaviour {
 	
 	public enum ButtonName
 	{
-		ELIXIR_HOME, ELIXIR_IN_GAME, REVIVE_WATCH, PRESENT_BLOCK
+		ELIXIR_HOME, ELIXIR_IN_GAME, REVIVE_WATCH, PRESENT_BLOCK, WATCH_VIDEO_ADS, WATCH_VIDEO_ADS_CANCEL
 	}
 	
 	public enum TutorialType
@@ -42,7 +42,7 @@ public class TGTalkingData : MonoBehaviour {
 	
 	public enum VideoAdsPlacement
 	{
-		NULL, MAIN_SCREEN, VIDEO_IN_GAME_1, VIDEO_IN_GAME_2, VIDEO_IN_GAME_3, VIDEO_IN_GAME_4
+		NULL, MAIN_SCREEN, VIDEO_IN_GAME_1, VIDEO_IN_GAME_2, VIDEO_IN_GAME_3, VIDEO_IN_GAME_4, VIDEO_INGAME_REVIVAL_PANEL, VIDEO_HOME_WATCH_PANEL
 	}
 	
 	public enum VideoAdsAction

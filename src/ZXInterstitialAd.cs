@@ -6,7 +6,7 @@ using SOLVOVIK;
 /// <summary>
 /// Depicts an interstitial ad
 /// </summary>
-public class ZXInterstitialAd : ADCallBackBase
+public class ZXInterstitialAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 {
     /// <summary>
     /// The empty default is sent as is on automatic retries, so set it before a load can fail.

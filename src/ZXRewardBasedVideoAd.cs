@@ -6,7 +6,7 @@ using SOLVOVIK;
 /// Bridge between the game and native rewarded video ads. The native side reports events through
 /// the Call* overrides below, and those overrides raise the C# events.
 /// </summary>
-public class ZXRewardBasedVideoAd : ADCallBackBase
+public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 {
 	private static ZXRewardBasedVideoAd instance;
  	private  bool isloaded = false;

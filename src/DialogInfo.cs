@@ -1,0 +1,11 @@
+using UnityEngine.UI;
+
+public class DialogInfo : Dialog
+{
+    public Text txtMessage;
+
+    public void SetText(string text)
+    {
+        txtMessage.text = text;
+    }
+}

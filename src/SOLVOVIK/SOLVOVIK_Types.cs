@@ -1,0 +1,109 @@
+namespace SOLVOVIK
+{
+    /// <summary>
+    /// Ad kinds, sent to the native side as their int value (the native codes).
+    /// </summary>
+    public enum ADsType
+    {
+        VerticalRewardVideoAD = 1,
+        VerticalInterstitialAD = 2
+    }
+
+    //渠道功能类型
+    public enum AndroidFuncType
+    {
+        Login, Logout, Pay, Exit
+    }
+
+    //角色信息
+    public class ZXGameRoleInfo
+    {
+        public string serverName;
+        public string serverID;
+        public string gameRoleName;
+        public string gameRoleID;
+        public string gameRoleBalance;
+        public string vipLevel;
+        public string gameRoleLevel;
+        public string partyName;
+        public string roleCreateTime;
+        public string gameRoleGender;
+        public string gameRolePower;
+        public string partyId;
+        public string professionId;
+        public string profession;
+        public string partyRoleId;
+        public string partyRoleName;
+        public string friendlist;
+
+        public ZXGameRoleInfo()
+        {
+            serverName = string.Empty;
+            serverID = string.Empty;
+            gameRoleName = string.Empty;
+            gameRoleID = string.Empty;
+            gameRoleBalance = string.Empty;
+            vipLevel = string.Empty;
+            gameRoleLevel = string.Empty;
+            partyName = string.Empty;
+            roleCreateTime = string.Empty;
+            gameRoleGender = string.Empty;
+            gameRolePower = string.Empty;
+            partyId = string.Empty;
+            professionId = string.Empty;
+            profession = string.Empty;
+            partyRoleId = string.Empty;
+            partyRoleName = string.Empty;
+            friendlist = string.Empty;
+        }
+
+        /// <summary>
+        /// The 17 fields in the order the native role calls take them, which SetDate reads back.
+        /// </summary>
+        public string[] ToStrings()
+        {
+            string[] objs = new string[]
+            {
+                serverName, serverID, gameRoleName, gameRoleID, gameRoleBalance, vipLevel, gameRoleLevel, partyName,
+                roleCreateTime, gameRoleGender, gameRolePower, partyId, professionId, profession, partyRoleId,
+                partyRoleName, friendlist
+            };
+            return objs;
+        }
+
+        public object[] ToObjects()
+        {
+            object[] objs =
+            {
+                serverName, serverID, gameRoleName, gameRoleID, gameRoleBalance, vipLevel, gameRoleLevel, partyName,
+                roleCreateTime, gameRoleGender, gameRolePower, partyId, professionId, profession, partyRoleId,
+                partyRoleName, friendlist
+            };
+            return objs;
+        }
+
+        /// <summary>
+        /// Needs at least 17 non-null entries in ToObjects order.
+        /// </summary>
+        public void SetDate(params object[] objs)
+        {
+            serverName = objs[0].ToString();
+            serverID = objs[1].ToString();
+            gameRoleName = objs[2].ToString();
+            gameRoleID = objs[3].ToString();
+            gameRoleBalance = objs[4].ToString();
+            vipLevel = objs[5].ToString();
+            gameRoleLevel = objs[6].ToString();
+            partyName = objs[7].ToString();
+            roleCreateTime = objs[8].ToString();
+            gameRoleGender = objs[9].ToString();
+            gameRolePower = objs[10].ToString();
+            partyId = objs[11].ToString();
+            professionId = objs[12].ToString();
+            profession = objs[13].ToString();
+            partyRoleId = objs[14].ToString();
+            partyRoleName = objs[15].ToString();
+            friendlist = objs[16].ToString();
+        }
+    }
+}

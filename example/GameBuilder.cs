@@ -17,6 +17,7 @@ public static class GameBuilder
 		EngineHost.DataPath = dataPath;
 		RegisterPrefabs();
 		EngineHost.RegisterScene("Home", BuildHome);
+		EngineHost.RegisterScene("LevelLoader", BuildGame);
 		BuildPersistent();
 		SceneManager.LoadScene("Home");
 		EngineHost.Step(2);
@@ -166,6 +167,19 @@ public static class GameBuilder
 
 		BuildWatchAdPanel(canvas, "Home");
 		BuildZXTestPanel(canvas);
+		canvas.SetActive(true);
+	}
+
+	/// <summary>The game scene that LevelLoader opens: the board stand-in and the in-game top menu with its gem counter and watch-ad panel.</summary>
+	public static void BuildGame()
+	{
+		GameObject canvas = Root("CanvasGame", false);
+		Child(canvas, "Board").AddComponent<GameBoard>();
+		GameObject topMenu = Child(canvas, "InGameTopMenu");
+		GameObject bigDiamond = Child(topMenu, "imgBigDiamond");
+		bigDiamond.transform.localPosition = new Vector3(300f, 900f, 0f);
+		Label(bigDiamond, "txtGems", "0");
+		BuildWatchAdPanel(topMenu, "InGameTopMenu");
 		canvas.SetActive(true);
 	}
 

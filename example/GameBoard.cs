@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Stands in for the game board, which is not among the scripts: a game runs from the scene's start, and
+/// LevelOver(score) is the level-over moment that opens the revival offer.
+/// </summary>
+public class GameBoard : MonoBehaviour
+{
+	void Start()
+	{
+		GameData.SingleInstance.RevivalsUsedInThisGame = 0;
+		GameData.SingleInstance.GameCanRun = true;
+		GUIManager.SingleInstance.WriteBoostersGemsToGUI();
+	}
+
+	public void LevelOver(int score)
+	{
+		GameData.SingleInstance.GameCanRun = false;
+		GameData.SingleInstance.CurrentScore = score;
+		GUIManager.SingleInstance.ShowRevivalPopup();
+	}
+}

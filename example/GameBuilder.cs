@@ -119,8 +119,12 @@ public static class GameBuilder
 		highScore.gameObject.AddComponent<Shadow>();
 		intro.txtHighScore = theme.txtHighscore = highScore.gameObject;
 		intro.txtLogo = Child(canvas, "txtLogo");
-		intro.btnSendFeedback = Btn(canvas, "btnSendFeedback").gameObject;
-		intro.btnFbLogin = Btn(canvas, "btnFbLogin").gameObject;
+		Button feedback = Btn(canvas, "btnSendFeedback");
+		feedback.onClick.AddPersistentListener(intro.ContactUs_Clicked);
+		intro.btnSendFeedback = feedback.gameObject;
+		Button fbLogin = Btn(canvas, "btnFbLogin");
+		fbLogin.onClick.AddPersistentListener(intro.btnFacebookLoginClicked);
+		intro.btnFbLogin = fbLogin.gameObject;
 		intro.imgTopLine = Child(canvas, "imgTopLine");
 		intro.imgPlusSign = Child(canvas, "imgPlusSign");
 		intro.txtHealthAdvice1 = Label(canvas, "txtHealthAdvice1", "Play in moderation; too much gaming harms your health.", false).gameObject;
@@ -135,10 +139,13 @@ public static class GameBuilder
 		intro.CanvasGameMessageImage = Child(canvas, "CanvasGameMessageImage", false);
 		intro.pnlGameMessageImage = Child(intro.CanvasGameMessageImage, "pnlGameMessageImage");
 		Label(intro.pnlGameMessageImage, "txtWelcomeGift", "Welcome gift: 60 gems!");
-		intro.btnContinueGameMessage = Btn(intro.pnlGameMessageImage, "btnContinueGameMessage", "Collect").gameObject;
+		Button collect = Btn(intro.pnlGameMessageImage, "btnContinueGameMessage", "Collect");
+		collect.onClick.AddPersistentListener(intro.HideWelcomeGift);
+		intro.btnContinueGameMessage = collect.gameObject;
 		intro.pnlGameMessageImageOverlay = Child(intro.CanvasGameMessageImage, "pnlGameMessageImageOverlay");
 
-		intro.prefabShaman = Child(canvas, "Shaman");
+		theme.pnlShamanNormal = Child(canvas, "pnlShamanNormal");
+		intro.prefabShaman = Child(theme.pnlShamanNormal, "Shaman");
 		ShamanRanking shaman = intro.prefabShaman.AddComponent<ShamanRanking>();
 		shaman.lookIntro = Child(intro.prefabShaman, "lookIntro", false);
 		shaman.txtRank = Label(intro.prefabShaman, "txtShamanRank", string.Empty);
@@ -154,7 +161,6 @@ public static class GameBuilder
 		theme.pnlBackgroundHome = Child(canvas, "pnlBackgroundHome");
 		theme.pnlButtonHolderWinter = Child(canvas, "pnlButtonHolderWinter");
 		theme.pnlButtonHolderHome = Child(canvas, "pnlButtonHolderHome");
-		theme.pnlShamanNormal = Child(canvas, "pnlShamanNormal");
 		theme.pnlShamanWinter = Child(canvas, "pnlShamanWinter");
 		theme.pnlCatSkinButton = Child(canvas, "pnlCatSkinButton");
 		theme.pnlLockMask_Winter = Child(canvas, "pnlLockMask_Winter");
@@ -197,6 +203,7 @@ public static class GameBuilder
 		button.txtNewEn = Label(button.imgNew, "txtNewEn", "NEW").gameObject;
 		button.txtNewCn = Label(button.imgNew, "txtNewCn", "新", false).gameObject;
 		button.myLocation = SkinSelectButton.Location.HOME;
+		go.AddComponent<Button>().onClick.AddPersistentListener<bool>(button.btnShowSkinSelection_Clicked, false);
 		return go;
 	}
 
@@ -206,6 +213,7 @@ public static class GameBuilder
 		GameObject go = Child(parent, "WatchAdPanel");
 		WatchAdPanel panel = go.AddComponent<WatchAdPanel>();
 		panel.MyLocation = location;
+		go.AddComponent<Button>().onClick.AddPersistentListener(panel.btn_ShowRewarded_Clicked);
 		panel.canvasTopMenu = go.AddComponent<Canvas>();
 		panel.pnlImgTvHolder = Child(go, "pnlImgTvHolder");
 		panel.pnlAdAvailable = Child(go, "pnlAdAvailable");

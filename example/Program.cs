@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Starts the game as Unity would and reads typed commands, one a line, each followed by one frame:
-/// `&lt;object&gt; &lt;method&gt; [argument]`, `click &lt;object&gt;`, `wait &lt;seconds&gt;`, `key Escape`, `screen`, `quit`.
+/// `&lt;object&gt; &lt;method&gt; [argument]`, `click &lt;object&gt;`, `type &lt;input field&gt; &lt;text&gt;`, `wait &lt;seconds&gt;`, `key Escape`, `screen`, `quit`.
 /// </summary>
 public static class Program
 {
@@ -34,6 +34,7 @@ public static class Program
 		if (words[0] == "screen") output = Screen();
 		else if (words[0] == "wait" && words.Length > 1) EngineHost.Advance(float.Parse(words[1], CultureInfo.InvariantCulture));
 		else if (words[0] == "key" && words.Length > 1) EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+		else if (words[0] == "type" && words.Length > 2) Find(words[1]).GetComponent<InputField>().text = words[2];
 		else if (words.Length < 2) Debug.LogError("Unknown command: " + line);
 		else
 		{

@@ -28,6 +28,7 @@ public class GUIManager
     public void HideRevivalPopupAndContinueGameFlow()
     {
         revivalPopup.HideAndCleanUp();
+        GameData.SingleInstance.GameCanRun = true;
     }
 
     public void CancelRevivalOption()

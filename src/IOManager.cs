@@ -19,6 +19,7 @@ public class IOManager
     {
         StringWriter writer = new StringWriter();
         new XmlSerializer(typeof(UserPref)).Serialize(writer, pref);
+        Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(PathOf(UserPrefFile), writer.ToString());
     }
 

@@ -16,8 +16,8 @@ namespace UnityEngine
 		}
 
 		public static List<Call> Calls = new List<Call>();
-		public static Dictionary<string, object> Values = Defaults();
 		static readonly string deviceId = Guid.NewGuid().ToString("N").Substring(0, 16);
+		public static Dictionary<string, object> Values = Defaults();
 
 		static Dictionary<string, object> Defaults()
 		{

@@ -33,7 +33,7 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) { pressed.Add(key); }
 
-		/// <summary>Runs frames at the fixed step: Start, Update, coroutines, Invoke timers, then a pending scene load.</summary>
+		/// <summary>Runs frames at the fixed step: a pending scene load, then Start, Update, coroutines and Invoke timers.</summary>
 		public static void Step(int frames = 1)
 		{
 			for (int i = 0; i < frames && !QuitRequested; i++)
@@ -46,8 +46,8 @@ namespace UnityEngine
 				Time.time += Time.deltaTime;
 				Time.unscaledTime += FixedStep;
 				Time.realtimeSinceStartup += FixedStep;
-				Engine.Frame();
 				SceneManager.Apply();
+				Engine.Frame();
 				down.Clear();
 			}
 		}
@@ -88,6 +88,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Language = SystemLanguage.English;
+			SetScreen(1080, 1920);
 			Time.Reset();
 			SceneManager.Reset();
 			PlayerPrefs.store = null;
@@ -242,7 +243,7 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene { name = active }; }
 
-		/// <summary>Applied at the end of the current frame, as in Unity.</summary>
+		/// <summary>Applied at the start of the next frame, as in Unity.</summary>
 		public static void LoadScene(string sceneName) { pending = sceneName; }
 
 		internal static void Apply()

@@ -356,10 +356,15 @@ namespace UnityEngine
 			MethodInfo m = Find(target.GetType(), name, args.Length) ?? (args.Length == 1 ? Find(target.GetType(), name, 0) : null);
 			if (m == null) return false;
 			object[] actual = m.GetParameters().Length == 0 ? new object[0] : args;
-			if (convert && actual.Length == 1 && actual[0] is IConvertible && !m.GetParameters()[0].ParameterType.IsInstanceOfType(actual[0]))
-				actual = new[] { Convert.ChangeType(actual[0], m.GetParameters()[0].ParameterType) };
-			try { m.Invoke(target, actual); }
+			Type type = actual.Length == 1 ? m.GetParameters()[0].ParameterType : null;
+			try
+			{
+				if (convert && type != null && actual[0] is IConvertible && !type.IsInstanceOfType(actual[0]))
+					actual = new[] { !type.IsEnum ? Convert.ChangeType(actual[0], type) : actual[0] is string s ? Enum.Parse(type, s) : Enum.ToObject(type, actual[0]) };
+				m.Invoke(target, actual);
+			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (Exception e) when (convert) { Debug.LogException(e); }
 			return true;
 		}
 

@@ -63,6 +63,7 @@ public class iTween : MonoBehaviour
 			begun = true;
 			Begin();
 			if (onStart != null) onStart(Value(0));
+			elapsed = -delay - Time.deltaTime; // keeps the time run past the delay
 		}
 		elapsed += Time.deltaTime;
 		float p = Mathf.Clamp01(elapsed / time);

@@ -25,6 +25,11 @@ public class AdsRequestHelper
 		bool IsLoaded();
 		void Show();
 		string MediationAdapterClassName();
+		event EventHandler<EventArgs> OnAdLoaded;
+		event EventHandler<ZXAdFailedToLoadEventArgs> OnAdFailedToLoad;
+		event EventHandler<EventArgs> OnAdOpening;
+		event EventHandler<EventArgs> OnAdClosed;
+		event EventHandler<EventArgs> OnAdLeavingApplication;
 	}
 
 	/// <summary>
@@ -41,26 +46,15 @@ public class AdsRequestHelper
 		private AdsCallback shown;
 		private bool requesting, busy, playing;
 
-		public AdsAdapter(ZXInterstitialAd ad)
+		public AdsAdapter(ADCallBackBase ad, string adUnitId)
 		{
-			zx = ad; driver = ad; adUnitId = ad.adUnitId;
-			ad.OnAdLoaded += Loaded;
-			ad.OnAdFailedToLoad += Failed;
-			ad.OnAdOpening += Opened;
-			ad.OnAdClosed += Closed;
-			ad.OnAdLeavingApplication += Clicked;
-			Request();
-		}
-
-		public AdsAdapter(ZXRewardBasedVideoAd ad)
-		{
-			zx = ad; driver = ad; adUnitId = ad.adUnitId;
-			ad.OnAdLoaded += Loaded;
-			ad.OnAdFailedToLoad += Failed;
-			ad.OnAdOpening += Opened;
-			ad.OnAdClosed += Closed;
-			ad.OnAdLeavingApplication += Clicked;
-			ad.OnAdRewarded += Rewarded;
+			zx = ad; driver = (AdsDriver)ad; this.adUnitId = adUnitId;
+			driver.OnAdLoaded += Loaded;
+			driver.OnAdFailedToLoad += Failed;
+			driver.OnAdOpening += Opened;
+			driver.OnAdClosed += Closed;
+			driver.OnAdLeavingApplication += Clicked;
+			if (ad is ZXRewardBasedVideoAd) ((ZXRewardBasedVideoAd)ad).OnAdRewarded += Rewarded;
 			Request();
 		}
 
@@ -137,13 +131,13 @@ public class AdsRequestHelper
 
 	public static AdsAdapter getInterstitialAdapter()
 	{
-		if (interstitial == null || interstitial.zx == null) interstitial = new AdsAdapter(ZXInterstitialAd.Instance);
+		if (interstitial == null || interstitial.zx == null) interstitial = new AdsAdapter(ZXInterstitialAd.Instance, ZXInterstitialAd.Instance.adUnitId);
 		return interstitial;
 	}
 
 	public static AdsAdapter getRewardedAdapter()
 	{
-		if (rewarded == null || rewarded.zx == null) rewarded = new AdsAdapter(ZXRewardBasedVideoAd.Instance);
+		if (rewarded == null || rewarded.zx == null) rewarded = new AdsAdapter(ZXRewardBasedVideoAd.Instance, ZXRewardBasedVideoAd.Instance.adUnitId);
 		return rewarded;
 	}
 }

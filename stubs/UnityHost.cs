@@ -184,7 +184,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Store));
@@ -192,7 +192,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Store.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Store.Remove(key)) Save(); }
-		public static void DeleteAll() { Store.Clear(); Save(); }
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
@@ -224,8 +223,6 @@ namespace UnityEngine
 			string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
 			return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 }
 

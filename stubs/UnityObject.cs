@@ -37,14 +37,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			T copy = Instantiate(original);
-			GameObject go = copy is Component c ? c.gameObject : copy as GameObject;
-			go.transform.SetParent(parent);
-			return copy;
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -148,14 +140,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			foreach (Transform t in transform.Tree())
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					foreach (T found in t.gameObject.components.OfType<T>()) return found;
-			return default(T);
-		}
-
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
 		public void SendMessage(string methodName, object value)
@@ -254,16 +238,12 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopAllCoroutines() { coroutines.Clear(); }
-
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			timers.Add(new Engine.Timer { method = methodName, due = Time.time + time, rate = repeatRate });
 		}
-
-		public void CancelInvoke() { timers.Clear(); }
 	}
 
 	public class Transform : Component

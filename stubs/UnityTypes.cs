@@ -10,9 +10,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0f) { }
-
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -36,8 +33,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static Color Lerp(Color x, Color y, float t)
 		{
@@ -50,16 +45,9 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
-		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Clamp(float value, float min, float max) { return Math.Max(min, Math.Min(max, value)); }
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		public static float Clamp01(float value) { return Math.Max(0f, Math.Min(1f, value)); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
@@ -68,8 +56,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random();
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-
-		public static float value { get { return (float)rng.NextDouble(); } }
 
 		/// <summary>The upper bound is excluded; when max is not above min, min is returned.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
@@ -96,12 +82,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool mute;
-		public bool isPlaying;
 		/// <summary>Every clip this source was asked to play, in order (there is no sound).</summary>
 		public List<string> played = new List<string>();
 
-		public void Play() { isPlaying = true; played.Add(clip == null ? "(none)" : clip.name); }
-		public void Stop() { isPlaying = false; }
+		public void Play() { played.Add(clip == null ? "(none)" : clip.name); }
 		public void PlayOneShot(AudioClip oneShot) { played.Add(oneShot == null ? "(none)" : oneShot.name); }
 	}
 
@@ -129,7 +113,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return Time.time < endTime; } }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 

@@ -27,7 +27,6 @@ namespace UnityEngine.Events
 		List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 
 		/// <summary>Stand-in for the editor's persistent wiring: the delegate's target must be a UnityEngine.Object.</summary>
@@ -51,7 +50,6 @@ namespace UnityEngine.UI
 	public class Text : MonoBehaviour
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
 	}
 
 	public class Image : MonoBehaviour

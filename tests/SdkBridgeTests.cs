@@ -28,7 +28,7 @@ public class SdkBridgeTests : World
 	static ZXGameRoleInfo Role()
 	{
 		var role = new ZXGameRoleInfo();
-		role.SetDate(Enumerable.Range(0, 17).Select(i => (object)("r" + i)).ToArray());
+		foreach (FieldInfo f in typeof(ZXGameRoleInfo).GetFields()) f.SetValue(role, "r" + f.Name);
 		return role;
 	}
 
@@ -124,7 +124,7 @@ public class SdkBridgeTests : World
 		var order = new ZXOrderInfo { goodsID = "g1", goodsName = "Gems", goodsDesc = "d", quantifier = "q", cpOrderID = "cp", callbackUrl = "u", extrasParams = "e", price = 6.5, amount = 60, count = 1 };
 		ZXGameRoleInfo role = Role();
 		sdk.Pay(order, role);
-		Assert.Equal(order.ToObjects().Concat(role.ToObjects().Take(9)), Args("RequestPay"));
+		Assert.Equal(order.ToObjects().Concat(role.ToStrings().Take(9)), Args("RequestPay"));
 		foreach (Action<ZXGameRoleInfo> call in new Action<ZXGameRoleInfo>[] { sdk.CreateRole, sdk.EnterGame, sdk.UpdateRole, sdk.NotifyZone })
 			call(role);
 		foreach (string m in new[] { "CreateRole", "EnterGame", "UpdateRole", "NotifyZone" })

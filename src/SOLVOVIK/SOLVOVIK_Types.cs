@@ -58,7 +58,7 @@ namespace SOLVOVIK
         }
 
         /// <summary>
-        /// The 17 fields in the order the native role calls take them, which SetDate reads back.
+        /// The 17 fields in the order the native role calls take them.
         /// </summary>
         public string[] ToStrings()
         {
@@ -69,41 +69,6 @@ namespace SOLVOVIK
                 partyRoleName, friendlist
             };
             return objs;
-        }
-
-        public object[] ToObjects()
-        {
-            object[] objs =
-            {
-                serverName, serverID, gameRoleName, gameRoleID, gameRoleBalance, vipLevel, gameRoleLevel, partyName,
-                roleCreateTime, gameRoleGender, gameRolePower, partyId, professionId, profession, partyRoleId,
-                partyRoleName, friendlist
-            };
-            return objs;
-        }
-
-        /// <summary>
-        /// Needs at least 17 non-null entries in ToObjects order.
-        /// </summary>
-        public void SetDate(params object[] objs)
-        {
-            serverName = objs[0].ToString();
-            serverID = objs[1].ToString();
-            gameRoleName = objs[2].ToString();
-            gameRoleID = objs[3].ToString();
-            gameRoleBalance = objs[4].ToString();
-            vipLevel = objs[5].ToString();
-            gameRoleLevel = objs[6].ToString();
-            partyName = objs[7].ToString();
-            roleCreateTime = objs[8].ToString();
-            gameRoleGender = objs[9].ToString();
-            gameRolePower = objs[10].ToString();
-            partyId = objs[11].ToString();
-            professionId = objs[12].ToString();
-            profession = objs[13].ToString();
-            partyRoleId = objs[14].ToString();
-            partyRoleName = objs[15].ToString();
-            friendlist = objs[16].ToString();
         }
     }
 }

@@ -38,8 +38,9 @@ public static class Program
 		else if (words.Length < 2) Debug.LogError("Unknown command: " + line);
 		else
 		{
-			GameObject target = Find(words[0] == "click" ? line.Trim().Substring(6).Trim() : words[0]);
-			if (target == null) Debug.LogError("No object " + (words[0] == "click" ? line.Trim().Substring(6).Trim() : words[0]));
+			string name = words[0] == "click" ? line.Trim().Substring(6).Trim() : words[0];
+			GameObject target = Find(name);
+			if (target == null) Debug.LogError("No object " + name);
 			else if (words[0] == "click") Click(target);
 			else if (words.Length > 2) target.SendMessage(words[1], Parse(words[2]));
 			else target.SendMessage(words[1]);

@@ -126,9 +126,8 @@ public class AdManager : MonoBehaviour, AdsRequestHelper.AdsCallback {
 		//check GameObject not null
 		if (CanvasInterstitialFail != null) {
 			Button BtnContinueAfterInterstitialFail = CanvasInterstitialFail.transform.Find ("BtnContinueAfterInterstitialFail").GetComponent<Button> ();
-			// The button only hides the panel; time scale and music are restored by
-			// Btn_InterstitialEventFailClick or the close and fail callbacks.
-			BtnContinueAfterInterstitialFail.onClick.AddListener (InterstitialFailHidePanel);
+			// The button restores time scale and music, hides the panel and reports the missing event.
+			BtnContinueAfterInterstitialFail.onClick.AddListener (Btn_InterstitialEventFailClick);
 			CanvasInterstitialFail.SetActive (true);
 		} else {
 			//create log for report this issue

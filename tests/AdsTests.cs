@@ -37,14 +37,14 @@ public class AdsTests : World
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("txtInterstitialFail", Run("screen"));
 		Assert.True(Both("interstitial action=IMPRESSION", "interstitial action=IMPRESSION"));
-		Run("click BtnContinueAfterInterstitialFail");
-		Assert.DoesNotContain("txtInterstitialFail", Run("screen"));
-		Assert.Equal(0f, Time.timeScale);
 		Ad("OnClick", 2);
 		Assert.True(Both("interstitial action=CLICK", "interstitial action=CLICK"));
-		Ad("OnClose", 2);
+		Run("click BtnContinueAfterInterstitialFail");
+		Assert.DoesNotContain("txtInterstitialFail", Run("screen"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Muted);
+		Assert.True(Logged("[GameAnalytics] error Error: Error in interstitial dismiss event"));
+		Ad("OnClose", 2);
 		Assert.True(Both("interstitial action=CLOSE", "interstitial action=CLOSE"));
 	}
 
@@ -75,7 +75,7 @@ public class AdsTests : World
 		Run("Board LevelOver 100");
 		Run("click btnCloseButton");
 		Ad("OnShow", 2);
-		if (button) Run("GameCenter Btn_InterstitialEventFailClick");
+		if (button) Run("click BtnContinueAfterInterstitialFail");
 		else Ad("OnLoadFail", 2);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Muted);

@@ -166,6 +166,7 @@ public static class GameBuilder
 		theme.pnlLockMask_Winter = Child(canvas, "pnlLockMask_Winter");
 		theme.imgLockIcon = Child(theme.pnlLockMask_Winter, "imgLockIcon");
 		theme.tabBtnGoToWinter = Btn(canvas, "tabBtnGoToWinter");
+		theme.tabBtnGoToWinter.onClick.AddPersistentListener(intro.BtnGoToWinterHome_Clicked);
 		theme.imgWinterTheme = Child(canvas, "imgWinterTheme");
 		Label(theme.imgWinterTheme, "txtNewTheme", "NEW", false);
 		theme.sprShamanGhost = Child(canvas, "sprShamanGhost");
@@ -198,7 +199,7 @@ public static class GameBuilder
 		button.skinSelectedSpriteList = new[] { Blank("skin_classic"), Blank("skin_cat") };
 		button.selectedSkinObject = Child(go, "imgSelectedSkin");
 		button.selectedSkinObject.AddComponent<Image>();
-		button.skinSelectedEffect = Child(go, "skinSelectedEffect", false);
+		button.skinSelectedEffect = EngineHost.NewPrefab("skinSelectedEffect");
 		button.imgNew = Child(go, "imgNew");
 		button.txtNewEn = Label(button.imgNew, "txtNewEn", "NEW").gameObject;
 		button.txtNewCn = Label(button.imgNew, "txtNewCn", "新", false).gameObject;

@@ -18,6 +18,7 @@ public class SkinSelect : Dialog
     public void SelectSkin(int index)
     {
         GameData.SingleInstance.CurrentUserPref.selectedSkinIndex = index;
+        GameData.SingleInstance.CurrentUserPref.selectedSkinIndex_PreviousSelection = index;
         IOManager.SingleInstance.SaveUserPref(GameData.SingleInstance.CurrentUserPref);
         SingletonManager.Instance.SkinManager.ChangeSkin();
         skinButton.ChangeStatus();

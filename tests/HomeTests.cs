@@ -136,7 +136,7 @@ public class HomeTests : World
 		Home(p => { p.ShamanRank = rank; p.WinterVersionUnlocked_BackwardCompatibility = value; });
 		Assert.Equal(decided, Saved.WinterVersionUnlocked_BackwardCompatibility);
 		Assert.Equal(!unlocked, Shown("pnlLockMask_Winter"));
-		Run("Home BtnGoToWinterHome_Clicked");
+		Run("click tabBtnGoToWinter");
 		Assert.Equal(unlocked ? "winter" : "", Saved.CurrentActiveTheme);
 		Assert.Equal(unlocked, Shown("pnlBackgroundWinter"));
 		if (unlocked) return;
@@ -153,7 +153,7 @@ public class HomeTests : World
 		Assert.True(Shown("txtNewTheme"));
 		Run("wait 0.3");
 		Assert.NotEqual(1f, Obj("imgWinterTheme").transform.localScale.x);
-		Run("Home BtnGoToWinterHome_Clicked");
+		Run("click tabBtnGoToWinter");
 		string screen = Run("screen");
 		Assert.Contains("Best Score: 200", screen);
 		Assert.DoesNotContain("txtShamanRank", screen);
@@ -194,6 +194,7 @@ public class HomeTests : World
 		Assert.Equal("skin_cat", Obj("imgSelectedSkin").GetComponent<Image>().sprite.name);
 		SkinManager skins = SingletonManager.Instance.SkinManager;
 		Assert.Same(skins.skins[1], skins.GetCurrentSkin());
+		Assert.True(Shown("skinSelectedEffect"));
 		Assert.True(Logged("[TalkingData] skin source=HOME, step=SELECT"));
 		Run("click panelSkinSelection/btnClose");
 		Assert.False(Shown("panelSkinSelection"));
@@ -201,6 +202,13 @@ public class HomeTests : World
 		Assert.Equal(0.7f, image.color.a);
 		button.GetComponent<SkinSelectButton>().SetEnabledState(true);
 		Assert.Equal(1f, image.color.a);
+		Restart();
+		Assert.Equal("skin_cat", Obj("imgSelectedSkin").GetComponent<Image>().sprite.name);
+		Run("click SkinButton");
+		Run("click panelSkinSelection/btnSkin0");
+		Restart();
+		Assert.Equal(0, Saved.selectedSkinIndex);
+		Assert.Equal("skin_classic", Obj("imgSelectedSkin").GetComponent<Image>().sprite.name);
 	}
 
 	[Fact]

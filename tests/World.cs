@@ -18,13 +18,26 @@ public abstract class World : IDisposable
 
 	protected World()
 	{
+		Clear();
+		Directory.CreateDirectory(Data);
+	}
+
+	void Clear()
+	{
 		EngineHost.Reset();
 		foreach (FieldInfo f in typeof(GameData).Assembly.GetTypes().Select(t => t.GetField("SingleInstance")).Where(f => f != null))
 			f.SetValue(null, Activator.CreateInstance(f.FieldType));
 		TalkingDataGA.Sent.Clear();
 		com.adjust.sdk.Adjust.Tracked.Clear();
-		Directory.CreateDirectory(Data);
 		EngineHost.DataPath = Data;
+	}
+
+	/// <summary>Quits and starts the program again on the same data folder.</summary>
+	protected void Restart()
+	{
+		Run("quit");
+		Clear();
+		Start();
 	}
 
 	/// <summary>Saves prefs as a previous run would have, before the game starts.</summary>

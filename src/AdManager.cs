@@ -104,6 +104,7 @@ public class AdManager : MonoBehaviour, AdsRequestHelper.AdsCallback {
 		}
 		string[] fields;
 		fields = title_message.Split('_'); // convert to array split by _
+		UILoader.Instance.PushDialog (UIPrefabs.panelInfo).GetComponent<DialogInfo> ().SetText (fields [0] + "\n" + fields [1]);
 	}
 		
 	public void Btn_InterstitialEventFailClick()

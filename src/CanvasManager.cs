@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The in-game canvas.
+// The in-game canvas; the revival message shows for 2 s.
 public class CanvasManager : MonoBehaviour
 {
     public GameObject revivalMessage;
@@ -8,5 +8,6 @@ public class CanvasManager : MonoBehaviour
     public void ShowRevivalMessage()
     {
         revivalMessage.SetActive(true);
+        DelayExecute.ExecuteAfter(() => revivalMessage.SetActive(false), 2f);
     }
 }

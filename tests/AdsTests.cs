@@ -177,6 +177,8 @@ public class AdsTests : World
 		Assert.Null(GameLogic.SingleInstance.levelOver);
 		Assert.True(GameData.SingleInstance.GameCanRun);
 		Assert.Equal(1, Saved.tutorialRevivalCount);
+		Run("wait 3");
+		Assert.DoesNotContain("Revived!", Run("screen"));
 	}
 
 	[Theory]

@@ -343,7 +343,10 @@ public class HomeTests : World
 		Run("Home AddGem");
 		Assert.Equal(20001, Saved.Gems);
 		Run("Home btn_PopupTest_Clicked");
-		Assert.False(Logged("has no receiver"));
+		Assert.Contains("panelInfo/txtMessage: Test Popup  | Seems like it works huh? ", Run("screen"));
+		Run("click panelInfo/btnClose");
+		Run("GameCenter ShowNativePopup no title");
+		Assert.False(Shown("panelInfo"));
 		Run("Home ChangeLanguage ChineseSimplified");
 		Run("wait 0.1");
 		string screen = Run("screen");

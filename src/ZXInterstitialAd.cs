@@ -139,15 +139,15 @@ public class ZXInterstitialAd : ADCallBackBase, AdsRequestHelper.AdsDriver
     #region ADCallBackBase 抽象方法实现
 
     /// <summary>
-    /// The state flags change only when a listener is subscribed. With no listener, a load failure
-    /// does not set lastIsFailed, so automatic retries never begin.
+    /// The state flags change whether or not a listener is subscribed, so IsLoaded and the
+    /// automatic retries also work for a game that only polls.
     /// </summary>
     public override void CallOnAdLoaded()
     {
+        isloaded = true;
+        lastIsFailed = false;
         if (OnAdLoaded != null)
         {
-            isloaded = true;
-            lastIsFailed = false;
             OnAdLoaded(this, new EventArgs());
         }
         else
@@ -158,10 +158,10 @@ public class ZXInterstitialAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
     public override void CallOnAdOpening()
     {
+        // A shown ad is used up, so IsLoaded reports false until the next successful load.
+        isloaded = false;
         if (OnAdOpening != null)
         {
-            // A shown ad is used up, so IsLoaded reports false until the next successful load.
-            isloaded = false;
             OnAdOpening(this, new EventArgs());
         }
         else
@@ -172,10 +172,10 @@ public class ZXInterstitialAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
     public override void CallOnAdFailedToLoad(string msg)
     {
+        isloaded = false;
+        lastIsFailed = true;
         if (OnAdFailedToLoad != null)
         {
-            isloaded = false;
-            lastIsFailed = true;
             OnAdFailedToLoad(this, new ZXAdFailedToLoadEventArgs() { Message = msg.ToString() });
         }
         else
@@ -186,9 +186,9 @@ public class ZXInterstitialAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
     public override void CallOnAdClosed()
     {
+        isloaded = false;
         if (OnAdClosed != null)
         {
-            isloaded = false;
             OnAdClosed(this, new EventArgs());
         }
         else

@@ -150,8 +150,7 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
         {        
             return;
         }
-        // Retries run only after CallOnAdFailedToLoad has set lastIsFailed, and it sets it only
-        // when a handler is attached.
+        // Retries run only after CallOnAdFailedToLoad has set lastIsFailed.
         if(lastIsFailed == false)
         {       
             return;
@@ -176,12 +175,12 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
     public override void CallOnAdLoaded()
 	{
+		// Both flags change whether or not a handler is attached, so IsLoaded also works for a
+		// game that only polls.
+		isloaded = true;
+		lastIsFailed = false;
 		if (OnAdLoaded != null)
         {
-            // Both flags change only when a handler is attached. Without one, IsLoaded stays
-            // false.
-            isloaded = true;
-			 lastIsFailed=false;
 			OnAdLoaded(this, new EventArgs());
 		}
 		else
@@ -216,10 +215,10 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
 	public override void CallOnAdFailedToLoad(string msg)
 	{
+		isloaded = false;
+		lastIsFailed = true;
         if (OnAdFailedToLoad != null)
         {
-            isloaded = false;
-			lastIsFailed = true;
           ZXAdFailedToLoadEventArgs args =new ZXAdFailedToLoadEventArgs();
          
             args.Message =msg.ToString();
@@ -233,11 +232,11 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
 	public override void CallOnAdClosed()
 	{
+        // A closed ad cannot be shown again, so IsLoaded reports false until the next load
+        // callback.
+        isloaded = false;
         if (OnAdClosed != null)
         {
-            // A closed ad cannot be shown again, so IsLoaded reports false until the next load
-            // callback.
-            isloaded = false;
             OnAdClosed(this, new EventArgs());
         }
         else
@@ -263,9 +262,9 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
 	public override void CallOnAdLeavingApplication()
 	{
+		isloaded=false;
         if (OnAdLeavingApplication != null)
         {
-			isloaded=false;
             OnAdLeavingApplication(this, new EventArgs());
         }
         else

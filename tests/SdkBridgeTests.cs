@@ -249,6 +249,31 @@ public class SdkBridgeTests : World
 		Assert.Equal(new object[] { 2 }, Args("Destroy"));
 	}
 
+	[Fact]
+	public void ZXAdsKeepTheirStateForAGameThatOnlyPolls()
+	{
+		new GameObject("Analytics").AddComponent<TGTalkingData>();
+		var sdk = new GameObject("SDK");
+		sdk.SetActive(false);
+		sdk.AddComponent<SDKManager>();
+		sdk.AddComponent<Android_Call_Unity>();
+		ZXInterstitialAd interstitial = sdk.AddComponent<ZXInterstitialAd>();
+		interstitial.adUnitId = "interstitial-unit";
+		ZXRewardBasedVideoAd reward = sdk.AddComponent<ZXRewardBasedVideoAd>();
+		reward.aDsType = ADsType.VerticalRewardVideoAD;
+		sdk.SetActive(true);
+		EngineHost.Step(1);
+		Native("{'funcType':'InitSuccess','code':0,'data0':'ok'}");
+		Native("{'funcType':'OnLoaded','code':2,'data0':'m'}");
+		Native("{'funcType':'OnLoaded','code':1,'data0':'m'}");
+		Assert.True(interstitial.IsLoaded() && reward.IsLoaded());
+		Native("{'funcType':'OnClose','code':2,'data0':'m'}");
+		Native("{'funcType':'OnLoadFail','code':1,'data0':'nofill'}");
+		Assert.False(interstitial.IsLoaded() || reward.IsLoaded());
+		Run("wait 1.1");
+		Assert.Equal(new object[] { 1, "" }, Args("LoadAD"));
+	}
+
 	[Theory]
 	[InlineData(1, "reward-unit")]
 	[InlineData(2, "interstitial-unit")]

@@ -249,8 +249,9 @@ public class TGTalkingData : MonoBehaviour {
 	}
 	public void Awake ()
 	{
-		// A second copy destroys itself, so one instance persists across scenes.
-		if (_inst != null) {
+		// A second copy destroys itself, so one instance persists across scenes. The instance may
+		// already be this object when inst was read before this Awake.
+		if (_inst != null && _inst != this) {
 			GameObject.Destroy (base.gameObject);
 			return;
 		}
@@ -300,7 +301,10 @@ public class TGTalkingData : MonoBehaviour {
 	
 	private void OnDestroy ()
 	{
-		TalkingDataGA.OnEnd ();
+		// A destroyed duplicate leaves the live instance's session running.
+		if (_inst == this) {
+			TalkingDataGA.OnEnd ();
+		}
 		
 		Debug.Log ("onDestroy TGTalkingData");
 	}
@@ -516,7 +520,6 @@ public class TGTalkingData : MonoBehaviour {
 	{
 		try {
 			Dictionary<string, object> param = new Dictionary<string, object> ();
-			// The values added to "level" are never attached to the event.
 			Dictionary<string, int> level = new Dictionary<string, int> ();
 			
 			if(GameData.SingleInstance.CurrentUserPref != null)
@@ -539,6 +542,9 @@ public class TGTalkingData : MonoBehaviour {
 			
 			param.Add ("iap_currency", dataStore.iapCurrency);
 			param.Add ("total_cost", dataStore.iapTotal);
+			foreach (KeyValuePair<string, int> entry in level) {
+				param.Add (entry.Key, entry.Value);
+			}
 			
 			TalkingDataGA.OnEvent ("UserData", param);
 		} catch (Exception ex) {

@@ -42,6 +42,27 @@ public class AnalyticsTests : World
 		Assert.Equal("国服", Last("account.server")["server"]);
 	}
 
+	class ReadsAnalyticsOnAwake : MonoBehaviour
+	{
+		void Awake() { Debug.Log("analytics " + TGTalkingData.inst); }
+	}
+
+	[Fact]
+	public void OneSessionWhenInstIsReadBeforeAwakeOrADuplicateAppears()
+	{
+		var analytics = new GameObject("Analytics");
+		analytics.SetActive(false);
+		analytics.AddComponent<ReadsAnalyticsOnAwake>();
+		TGTalkingData first = analytics.AddComponent<TGTalkingData>();
+		analytics.SetActive(true);
+		Assert.True(first);
+		Assert.Single(Events("session.start"));
+		new GameObject("Analytics").AddComponent<TGTalkingData>();
+		Assert.Same(first, T);
+		Assert.Single(Events("session.start"));
+		Assert.Empty(Events("session.end"));
+	}
+
 	[Fact]
 	public void PauseAndQuitSendAppEndAndSavePlayTimeCountedWhileGameRuns()
 	{
@@ -99,13 +120,12 @@ public class AnalyticsTests : World
 	[Fact]
 	public void PurchaseSendsIapThenUserDataWithBalanceAndBoosters()
 	{
-		Save(p => { p.TutorialPlayed = true; p.Gems = 30; p.UserHighScore = 900; });
+		Save(p => { p.TutorialPlayed = true; p.Gems = 30; p.UserHighScore = 900; p.PiggyBankAmount = 12; p.ShamanRank = 4; p.UserHighScore_Winter = 300; });
 		Start();
 		GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName == BoosterName.CleanColor).Count = 4;
 		T.LogIAP("Gems600", "CNY", 6);
 		Has(Last("iap"), "iap_product_id=Gems600,iap_currency=CNY,iap_price=6");
-		Has(Last("UserData"), "gems=30,high_score=900,charger_count=0,collector_count=4,smasher_count=0,iap_currency=CNY,total_cost=6");
-		Assert.False(Last("UserData").ContainsKey("rank"));
+		Has(Last("UserData"), "gems=30,high_score=900,charger_count=0,collector_count=4,smasher_count=0,iap_currency=CNY,total_cost=6,piggy_count=12,rank=4,high_score_winter=300");
 	}
 
 	[Theory]

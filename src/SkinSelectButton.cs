@@ -48,8 +48,9 @@ public class SkinSelectButton : MonoBehaviour {
 		}
 
 		if (isNew) {
-			txtNewEn.SetActive (false);
-			txtNewCn.SetActive (true);
+			bool chinese = LocalizationService.Instance.Localization == "ChineseSimplified";
+			txtNewEn.SetActive (!chinese);
+			txtNewCn.SetActive (chinese);
 		}
 
 		if(selectedSkinObject != null){
@@ -73,7 +74,10 @@ public class SkinSelectButton : MonoBehaviour {
 
 
 	public void btnShowSkinSelection_Clicked(bool hasPlayButton) {
-		// Clicks are ignored while a game is running; with no Main present they always go through.
+		// Clicks are ignored while the button is disabled or a game is running.
+		if (!buttonEnabled) {
+			return;
+		}
 		if (SingletonManager.Instance.Main != null && SingletonManager.Instance.Main.GameIdle == false) {
 			return;
 		}

@@ -200,6 +200,8 @@ public class HomeTests : World
 		Assert.False(Shown("panelSkinSelection"));
 		button.GetComponent<SkinSelectButton>().SetEnabledState(false);
 		Assert.Equal(0.7f, image.color.a);
+		Run("click SkinButton");
+		Assert.False(Shown("panelSkinSelection"));
 		button.GetComponent<SkinSelectButton>().SetEnabledState(true);
 		Assert.Equal(1f, image.color.a);
 		Restart();

@@ -163,8 +163,10 @@ public class AdManager : MonoBehaviour, AdsRequestHelper.AdsCallback {
 	void OnDisable(){
 		Debug.Log ("AD Inter Unregister #1");
 		// Uses the adapter set in OnEnable; if the object is disabled before that delayed call
-		// runs, interstitialAd is still null here.
-		interstitialAd.RemoveCallback (this);
+		// runs, interstitialAd is still null here and there is nothing to remove.
+		if (interstitialAd != null) {
+			interstitialAd.RemoveCallback (this);
+		}
 	}
 
 	#endregion

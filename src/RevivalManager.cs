@@ -526,6 +526,12 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
     {
         Debug.Log(" OnVideoFailed: " + msg);
         SingletonManager.Instance.SoundTrigger.SetMusicOn();
+        // A failed load ends a pending request, so a later load does not show the ad by itself.
+        if (rewardedVideoComplete != null && rewardedVideoComplete == false)
+        {
+            HideMessage();
+            rewardedVideoComplete = null;
+        }
     }
     public void onClose(AdsRequestHelper.AdsDriver sender, string networkName)
     {
@@ -606,10 +612,11 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
             // The check repeats every second while the ad keeps playing and keeps the music muted.
             LeanTween.delayedCall(1f, checkRewardAdStatusAsync).setIgnoreTimeScale(true);
         }
-        else
+        else if (Time.timeScale == 0f)
         {
-            // Once the ad is no longer playing, music, time scale and the pending state are
-            // restored. This also covers an ad that never became fullscreen within 10 seconds.
+            // Once the ad is no longer playing and the game is still paused, so onClose never came,
+            // music, time scale and the pending state are restored. This also covers an ad that
+            // never became fullscreen within 10 seconds.
             ShowMessage("txt_Financial_NoAdsAvailable");
             SingletonManager.Instance.SoundTrigger.SetMusicOn();
             Time.timeScale = 1f;

@@ -522,16 +522,22 @@ public class WatchAdPanel : MonoBehaviour, AdsRequestHelper.AdsCallback {
 		
 		// put music on back
 		SingletonManager.Instance.SoundTrigger.SetMusicOn ();
+
+		// A failed load ends a pending request, so a later load does not show a video by itself.
+		if (rewardedVideoComplete.HasValue && !rewardedVideoComplete.Value) {
+			hideMessage ();
+			rewardedVideoComplete = null;
+		}
 	}
 	
 	public void checkRewardAdStatusAsync() {
-		// Checks every second while the ad plays and keeps the music off; after it stops, the game
-		// resumes even if onClose never came.
+		// Checks every second while the ad plays and keeps the music off; after it stops with the
+		// game still paused, the game resumes even if onClose never came.
 		if (rewardAd.isPlaying()) {
 			SingletonManager.Instance.SoundTrigger.TurnMusicOff ();
 			hideMessage();
 			LeanTween.delayedCall(1f, checkRewardAdStatusAsync).setIgnoreTimeScale(true);
-		}else{
+		}else if (Time.timeScale == 0) {
 			SingletonManager.Instance.SoundTrigger.SetMusicOn ();
 			Time.timeScale = 1;
 			rewardedVideoComplete = null;

@@ -128,8 +128,10 @@ public class AdsTests : World
 		Assert.Equal(!busy, Logged("button_status=PENDING"));
 	}
 
-	[Fact]
-	public void PendingAdShowsWhenLoaded()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void PendingAdShowsWhenLoadedUnlessTheLoadFailed(bool failed)
 	{
 		Start();
 		Ad("InitSuccess", 0);
@@ -138,8 +140,10 @@ public class AdsTests : World
 		Assert.True(Both("video_ads_click button_name=WATCH_VIDEO_ADS, button_status=PENDING", "video_ads_click button_name=WATCH_VIDEO_ADS, button_status=PENDING"));
 		Assert.True(Logged("[device] LoadAD(1, reward-unit)"));
 		Assert.False(Logged("[device] ShowAD(1)"));
+		if (failed) Ad("OnLoadFail", 1);
+		Assert.Equal(failed, !Run("screen").Contains("Loading video..."));
 		Ad("OnLoaded", 1);
-		Assert.True(Logged("[device] ShowAD(1)") && Muted);
+		Assert.Equal(!failed, Logged("[device] ShowAD(1)") && Muted);
 		Assert.DoesNotContain("Loading video...", Run("screen"));
 	}
 
@@ -214,6 +218,23 @@ public class AdsTests : World
 		Ad("OnClose", 1);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Muted);
+	}
+
+	[Fact]
+	public void RevivalAdAskedAgainAfterAnUnrewardedCloseIsDroppedWhenTheLoadFails()
+	{
+		Play(p => p.tutorialRevivalCount = 2, true, 1);
+		Run("Board LevelOver 100");
+		Run("click BtnRevivalItemUse");
+		Ad("OnShow", 1);
+		Ad("OnClose", 1);
+		Run("click BtnRevivalItemUse");
+		Assert.Contains("txtMessageForRewarded: Loading video...", Run("screen"));
+		Ad("OnLoadFail", 1);
+		Assert.DoesNotContain("txtMessageForRewarded", Run("screen"));
+		Ad("OnLoaded", 1);
+		Assert.Single(EngineHost.Log, l => l.Contains("[device] ShowAD(1)"));
+		Assert.NotNull(Popup);
 	}
 
 	[Theory]

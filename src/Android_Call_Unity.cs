@@ -66,7 +66,6 @@ public class Android_Call_Unity : MonoBehaviour {
 		// that casts a missing field throws and stops partway, which can happen after it has
 		// already forwarded the event.
 		JsonData json = JsonMapper.ToObject(jsonString);
-        ZXPayResult tt = JsonMapper.ToObject<ZXPayResult>(jsonString);
         string funcType = (string)json["funcType"];
         int code = (int)json["code"];
 
@@ -365,12 +364,12 @@ public class Android_Call_Unity : MonoBehaviour {
 	}
 
 	private void PaySuccess(int code, JsonData json){
-        // Going through object.ToString() lets the id be either a JSON string or a JSON number.
+        // ToString() lets the id be either a JSON string or a JSON number.
         // For example, data1 = 12345 gives "12345", whereas a (string) cast would throw on a
         // number. A missing or null field still throws here.
-        string cpOrderID = ((object)json["data0"]).ToString();
-        string orderID = ((object)json["data1"]).ToString();
-        string extraParam = ((object)json["data2"]).ToString();
+        string cpOrderID = json["data0"].ToString();
+        string orderID = json["data1"].ToString();
+        string extraParam = json["data2"].ToString();
 
 
         ZXPayResult tmpZXPayResult = new ZXPayResult();
@@ -387,9 +386,9 @@ public class Android_Call_Unity : MonoBehaviour {
 	}
 
 	private void PayFailed(int code, JsonData json){
-        string cpOrderID = ((object)json["data0"]).ToString();
-        string orderID = ((object)json["data1"]).ToString();
-        string extraParam = ((object)json["data2"]).ToString();
+        string cpOrderID = json["data0"].ToString();
+        string orderID = json["data1"].ToString();
+        string extraParam = json["data2"].ToString();
         string result = null;
         ZXPayResult tmpZXPayResult = new ZXPayResult();
         tmpZXPayResult.SetDate(cpOrderID, orderID, extraParam);
@@ -406,9 +405,9 @@ public class Android_Call_Unity : MonoBehaviour {
 
 	private void CancelPay(int code, JsonData json){
 
-        string cpOrderID = ((object)json["data0"]).ToString();
-        string orderID = ((object)json["data1"]).ToString();
-        string extraParam = ((object)json["data2"]).ToString();
+        string cpOrderID = json["data0"].ToString();
+        string orderID = json["data1"].ToString();
+        string extraParam = json["data2"].ToString();
         string result = null;
         ZXPayResult tmpZXPayResult = new ZXPayResult();
         tmpZXPayResult.SetDate(cpOrderID, orderID, extraParam);
@@ -425,8 +424,8 @@ public class Android_Call_Unity : MonoBehaviour {
 
 	private void CreatRoleSuccess(int code, JsonData json){
         // ToString() accepts either a string or a numeric role id.
-        string roleName = ((object)json["data0"]).ToString();
-        string roleID = ((object)json["data1"]).ToString();
+        string roleName = json["data0"].ToString();
+        string roleID = json["data1"].ToString();
 		string result = null;
 
 		result = "创建角色成功!\n";
@@ -436,14 +435,14 @@ public class Android_Call_Unity : MonoBehaviour {
 
 	private void SetGameDataInfo(int code, JsonData json){
         // Uses the same positional layout, data0 to data7, in the order of the labels below.
-        string serverID = ((object)json["data0"]).ToString();
-        string serverName = ((object)json["data1"]).ToString();
-        string roleName = ((object)json["data2"]).ToString();
-        string roleID = ((object)json["data3"]).ToString();
-        string roleLevel = ((object)json["data4"]).ToString();
-        string vipLevel = ((object)json["data5"]).ToString();
-        string gameBalance = ((object)json["data6"]).ToString();
-        string partyName = ((object)json["data7"]).ToString();
+        string serverID = json["data0"].ToString();
+        string serverName = json["data1"].ToString();
+        string roleName = json["data2"].ToString();
+        string roleID = json["data3"].ToString();
+        string roleLevel = json["data4"].ToString();
+        string vipLevel = json["data5"].ToString();
+        string gameBalance = json["data6"].ToString();
+        string partyName = json["data7"].ToString();
 
 		string result = null;
 		result = FormatResultStr(result, new string[]{"serverID", "serverName", "roleName", "roleID", "roleLevel", "vipLevel", "gameBalance", "partyName"}, new string[]{serverID, serverName, roleName, roleID, roleLevel, vipLevel, gameBalance, partyName});

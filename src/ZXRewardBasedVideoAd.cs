@@ -140,8 +140,7 @@ public class ZXRewardBasedVideoAd : ADCallBackBase, AdsRequestHelper.AdsDriver
 
 	 public string MediationAdapterClassName()
 	{
-		string  roundJoin = "ZXRewardBasedVideoAd";
-		return roundJoin;
+		return "ZXRewardBasedVideoAd";
 	}
 	
 	public void DoRequest()

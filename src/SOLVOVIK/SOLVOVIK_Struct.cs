@@ -27,20 +27,18 @@ namespace SOLVOVIK
         /// </summary>
         public string[] ToStrings()
         {
-            string[] objs = new string[]
+            return new string[]
             {
                 uid, userName, token, errMsg
             };
-            return objs;
         }
 
         public object[] ToObjects()
         {
-            object[] objs =
+            return new object[]
             {
                 uid, userName, token, errMsg
             };
-            return objs;
         }
 
         /// <summary>
@@ -91,22 +89,20 @@ namespace SOLVOVIK
         /// </summary>
         public string[] ToStrings()
         {
-            string[] objs = new string[]
+            return new string[]
             {
                 goodsID, goodsName, goodsDesc, quantifier, cpOrderID, callbackUrl, extrasParams, price.ToString(),
                 amount.ToString(), count.ToString()
             };
-            return objs;
         }
 
         public object[] ToObjects()
         {
-            object[] objs =
+            return new object[]
             {
                 goodsID, goodsName, goodsDesc, quantifier, cpOrderID, callbackUrl, extrasParams, price.ToString(),
                 amount.ToString(), count.ToString()
             };
-            return objs;
         }
 
         /// <summary>

@@ -62,13 +62,12 @@ namespace SOLVOVIK
         /// </summary>
         public string[] ToStrings()
         {
-            string[] objs = new string[]
+            return new string[]
             {
                 serverName, serverID, gameRoleName, gameRoleID, gameRoleBalance, vipLevel, gameRoleLevel, partyName,
                 roleCreateTime, gameRoleGender, gameRolePower, partyId, professionId, profession, partyRoleId,
                 partyRoleName, friendlist
             };
-            return objs;
         }
     }
 }

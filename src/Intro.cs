@@ -52,7 +52,7 @@ public class Intro : MonoBehaviour {
         // Screens shorter than 1.45 height-to-width (for example 1536x2048 gives 1.33) lean the
         // scaler toward height at 0.75, so wide tablets fit the layout vertically instead of
         // stretching to width.
-        if ((float)Screen.height / (float)Screen.width < 1.45f)
+        if ((float)Screen.height / Screen.width < 1.45f)
         {
             CanvasHome.GetComponent<CanvasScaler>().matchWidthOrHeight = 0.75f;
         }
@@ -146,7 +146,7 @@ public class Intro : MonoBehaviour {
             // ManageAnim repeats every 5 seconds after a 3 second delay. Each call to ChangeTheme
             // in the shaman theme schedules another repeat, and ManageAnim returns early while the
             // winter theme is active.
-            base.InvokeRepeating("ManageAnim", 3f, 5f);
+            InvokeRepeating("ManageAnim", 3f, 5f);
             shamanAnim = prefabShaman.GetComponent<Animation>();
             // The first Play starts at once and the two queued plays follow it, so the excited
             // clip runs three times in a row.
@@ -155,7 +155,7 @@ public class Intro : MonoBehaviour {
             shamanAnim.Play("shamanExcited2", AnimationPlayMode.Queue);
         }
 
-        txtHighScore.GetComponent<Text>().text = MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_BestScore") + ": " + ScoreManager.SingleInstance.GetHighScoreOfTheme();
+        txtHighScore.GetComponent<Text>().text = LocalizationService.Instance.GetTextByKey("txt_BestScore") + ": " + ScoreManager.SingleInstance.GetHighScoreOfTheme();
     }
     void CheckSavedHighscore()
     {
@@ -377,12 +377,12 @@ public class Intro : MonoBehaviour {
             newDiamond.SetActive(true);
             // Each of the 20 diamonds gets its own start delay of 0 to 0.3 seconds and a random
             // start point within 100 units, so they arrive staggered instead of as one clump.
-            var t = UnityEngine.Random.Range(0f, 0.3f);
+            var delay = UnityEngine.Random.Range(0f, 0.3f);
             newDiamond.GetComponent<RectTransform>().localPosition = new Vector3(UnityEngine.Random.Range(-100f, 100f), UnityEngine.Random.Range(100f, 0f), -1f);
             newDiamond.GetComponent<RectTransform>().localScale = new Vector3(0.8f, 0.8f, 1);
-            iTween.MoveTo(newDiamond, iTween.Hash("x", targetPos_Big.x, "y", targetPos_Big.y, "delay", t, "time", 1f, "easetype", iTween.EaseType.easeInSine));
+            iTween.MoveTo(newDiamond, iTween.Hash("x", targetPos_Big.x, "y", targetPos_Big.y, "delay", delay, "time", 1f, "easetype", iTween.EaseType.easeInSine));
 
-            iTween.ScaleTo(newDiamond, iTween.Hash("x", 0.4f, "y", 0.4f, "delay", t, "time", 1f, "easetype", iTween.EaseType.easeInBack));
+            iTween.ScaleTo(newDiamond, iTween.Hash("x", 0.4f, "y", 0.4f, "delay", delay, "time", 1f, "easetype", iTween.EaseType.easeInBack));
             diamondList.Add(newDiamond);
         }
 
@@ -477,7 +477,7 @@ public class Intro : MonoBehaviour {
         // A null result is treated as a failed login.
         if (result == null)
         {
-            ShowMessage(MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_FacebookLoginFailed"));
+            ShowMessage(LocalizationService.Instance.GetTextByKey("txt_FacebookLoginFailed"));
             return;
         }
         
@@ -485,12 +485,12 @@ public class Intro : MonoBehaviour {
             if (!string.IsNullOrEmpty(result.Error))
             {
 
-            ShowMessage(MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_FacebookLoginFailed") + System.Environment.NewLine + "" + result.Error);
+            ShowMessage(LocalizationService.Instance.GetTextByKey("txt_FacebookLoginFailed") + System.Environment.NewLine + "" + result.Error);
                 // Error Handling Here
             }
             else if (result.Cancelled)
             {
-            ShowMessage(MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_FacebookLoginFailed") + System.Environment.NewLine + result.RawResult);
+            ShowMessage(LocalizationService.Instance.GetTextByKey("txt_FacebookLoginFailed") + System.Environment.NewLine + result.RawResult);
                 // Cancelled Log in and cancel button Handling Here
             }
             else if (!string.IsNullOrEmpty(result.RawResult))
@@ -500,7 +500,7 @@ public class Intro : MonoBehaviour {
             }
             else
             {
-            ShowMessage(MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_FacebookLoginFailed"));
+            ShowMessage(LocalizationService.Instance.GetTextByKey("txt_FacebookLoginFailed"));
                 // There was a problem, this should handld all (not enough information came back from the login, usually means problem with the app setup)
             }
             
@@ -666,7 +666,7 @@ public class Intro : MonoBehaviour {
 
     public void ChangeLanguage(string language)
     {
-        MonoSingleton<LocalizationService>.Instance.Localization = language;
+        LocalizationService.Instance.Localization = language;
         // Reloading Home rebuilds every label in the new language.
         SceneManager.LoadScene("Home");
         if (TGAdjust.inst != null)

@@ -40,7 +40,7 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
         // Each key is a minimum score, and its row applies until the next key. Keys must stay
         // distinct because SortedList rejects duplicate keys. The top key sits just under
         // int.MaxValue so that almost any score still matches a row.
-        var newMap = new SortedList<int, RevivalProb>
+        revivalProbabilityMap = new SortedList<int, RevivalProb>
         {
             {0      , new RevivalProb(5, 0)},
             {500    , new RevivalProb(5, 0)},
@@ -60,7 +60,6 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
             {2000000, new RevivalProb(5, 95)},
             {2147483000, new RevivalProb(5, 95)},
         };
-        this.revivalProbabilityMap = newMap;
     }
 
     public RevivalObject GetRevivalOfferObject()
@@ -243,7 +242,7 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
         }
 
         txtScore.GetComponent<Text>().text =
-            MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_Score") +
+            LocalizationService.Instance.GetTextByKey("txt_Score") +
             GameData.SingleInstance.CurrentScore.ToString();
 
         btnCloseButton.SetActive(true);
@@ -351,13 +350,13 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
 
             // DoReviveOperation ends in HideRevivalPopup, which nulls CurrentRevivalObject. The
             // logging below therefore reads from this saved reference.
-            var obj = this.CurrentRevivalObject;
+            var revivalObject = this.CurrentRevivalObject;
 
             DoReviveOperation();
 
             // log transaction
-            TGAdjust.inst.LogGemsSub(GemSinkSources.Revival, obj.RevivalIAPPrice);
-            TGTalkingData.inst.LogGemsSub(GemSinkSources.Revival, obj.RevivalIAPPrice);
+            TGAdjust.inst.LogGemsSub(GemSinkSources.Revival, revivalObject.RevivalIAPPrice);
+            TGTalkingData.inst.LogGemsSub(GemSinkSources.Revival, revivalObject.RevivalIAPPrice);
         }
     }
 
@@ -440,7 +439,7 @@ public class RevivalManager : Dialog, AdsRequestHelper.AdsCallback
         if (this.txtMessageForRewarded != null)
         {
             this.txtMessageForRewarded.SetActive(true);
-            this.txtMessageForRewarded.GetComponent<Text>().text = MonoSingleton<LocalizationService>.Instance.GetTextByKey(messageId);
+            this.txtMessageForRewarded.GetComponent<Text>().text = LocalizationService.Instance.GetTextByKey(messageId);
         }
     }
 

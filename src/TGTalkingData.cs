@@ -252,10 +252,10 @@ public class TGTalkingData : MonoBehaviour {
 		// A second copy destroys itself, so one instance persists across scenes. The instance may
 		// already be this object when inst was read before this Awake.
 		if (_inst != null && _inst != this) {
-			GameObject.Destroy (base.gameObject);
+			GameObject.Destroy (gameObject);
 			return;
 		}
-		GameObject.DontDestroyOnLoad (base.gameObject);
+		GameObject.DontDestroyOnLoad (gameObject);
 		_inst = this;
 		
 		try {
@@ -502,13 +502,13 @@ public class TGTalkingData : MonoBehaviour {
                 // The price sent per unit is gems spent divided by amount, rounded to 2 places.
                 // For example, 100 gems for 3 gives 33.33. If amount is 0, the float division
                 // gives infinity or NaN instead of throwing.
-                TDGAItem.OnPurchase("BlowingBrick", amount, Math.Round((double)((float)gemToSpend / (float)amount), 2));
+                TDGAItem.OnPurchase("BlowingBrick", amount, Math.Round((float)gemToSpend / amount, 2));
 			} else if (booster == BoosterName.CleanColor) {
 				dataStore.boughtCollector += amount;
-                TDGAItem.OnPurchase("CleanColor", amount, Math.Round((double)((float)gemToSpend / (float)amount), 2));
+                TDGAItem.OnPurchase("CleanColor", amount, Math.Round((float)gemToSpend / amount, 2));
 			} else if (booster == BoosterName.CleanBoard) {
 				dataStore.boughtSmasher += amount;
-                TDGAItem.OnPurchase("CleanBoard", amount, Math.Round((double)((float)gemToSpend / (float)amount), 2));
+                TDGAItem.OnPurchase("CleanBoard", amount, Math.Round((float)gemToSpend / amount, 2));
 			}
 		} catch (Exception ex) {
 			
@@ -650,7 +650,7 @@ public class TGTalkingData : MonoBehaviour {
 		if (action == GemSinkSources.Booster) {
 			// The booster id is cast to BoosterType, which starts at 1 (1 smasher, 2 charger, 3
 			// collector). An id with no named member turns into its number as a string.
-			consumer = (((BoosterType)booster)).ToString();
+			consumer = ((BoosterType)booster).ToString();
 		}
 		LogGems (consumer, count <= 0 ? - count : count);
 	}

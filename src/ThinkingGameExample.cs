@@ -24,8 +24,7 @@ public class ThinkingGameExample : MonoBehaviour
 
 		//埋点演示
 		Dictionary<string, object> dic = new Dictionary<string, object>();
-		string name = "test";
-		dic.Add("test", name);
+		dic.Add("test", "test");
 		TG.track("test", dic);
 	}
 	

@@ -135,14 +135,14 @@ public class WatchAdPanel : MonoBehaviour, AdsRequestHelper.AdsCallback {
 		
 		messageBoxText.GetComponent<Text> ().text = message;
 
-		var rt = messageBoxPanel.GetComponent<RectTransform>(); var start = messageBoxPanelLocation; var delta = 30f;
+		var rt = messageBoxPanel.GetComponent<RectTransform>(); var start = messageBoxPanelLocation;
 		iTween.ValueTo (messageBoxPanel, iTween.Hash(
 
-			"from", start.x + delta,
+			"from", start.x + 30f,
 			"to", start.x,
 			"time", 2f,
 			"easeType", iTween.EaseType.easeOutBack,
-			"onupdate", (Action<System.Object>) ( (newVal) => { var v = new Vector3((float)newVal,start.y,start.z); rt.localPosition = v; } ),
+			"onupdate", (Action<System.Object>) ( (newVal) => { rt.localPosition = new Vector3((float)newVal,start.y,start.z); } ),
 			"oncomplete", (Action<System.Object>) ( (newVal)  => { if (!loading) { StartCoroutine(waitAndHideMessage()); } } )
 			
 			));
@@ -332,10 +332,9 @@ public class WatchAdPanel : MonoBehaviour, AdsRequestHelper.AdsCallback {
 				)
 			);
 			
-			var from4 = 0.5f; var to4 = 0.3f;
 			iTween.ValueTo(copyDiamond, iTween.Hash(
-				"from", from4,
-				"to", to4,
+				"from", 0.5f,
+				"to", 0.3f,
 				"delay", delay,
 				"time", 1f,
 				"easetype", iTween.EaseType.easeInSine,						
@@ -452,7 +451,7 @@ public class WatchAdPanel : MonoBehaviour, AdsRequestHelper.AdsCallback {
 		for(int i = 0; i < 4; i++) {
 			// Shows four random amounts of 6 to 13, one per second, while this offer still owns
 			// the text.
-			StartCoroutine(WaitAndChangeText((float)(1f * i),  offerText.Replace("100",UnityEngine.Random.Range(6,14).ToString()) + " ?"));
+			StartCoroutine(WaitAndChangeText(1f * i,  offerText.Replace("100",UnityEngine.Random.Range(6,14).ToString()) + " ?"));
 		}
 	}
 	

@@ -292,7 +292,7 @@ public class HomeTests : World
 	public void FacebookFailureShowsOneMessage(string how, string language, string text)
 	{
 		Home();
-		MonoSingleton<LocalizationService>.Instance.Localization = language;
+		LocalizationService.Instance.Localization = language;
 		for (int i = 0; i < 2; i++)
 		{
 			FB.NextLoginError = how == "error" ? "denied " + i : null;
